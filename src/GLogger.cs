@@ -14,13 +14,13 @@ public class GLogger
     public static int ERROR = 1;
     public static int ASSET = 2;
     public static int WARN = 4;
-    public static int INFO = 5;
+    public static int INFO = 8;
     public static int EXCEPTION = 16;
 
     /// <summary>
     /// 日志输出接口对象
     /// </summary>
-    public static ILogger logger = new LoggerImpl();
+    public static ILogger logger = Application.platform == RuntimePlatform.IPhonePlayer ? new LoggerIOSImpl() : new LoggerImpl();
     /// <summary>
     /// Evaluated once when the class is first used, so the editor echo is fixed for the whole run.
     /// </summary>
@@ -52,9 +52,7 @@ public class GLogger
 
     public static bool IsAllowTrace(int logtype)
     {
-        // A flag of 0 lets every type through; otherwise every bit of logtype must be set in the
-        // flag. INFO is 5, so it needs bits 1 and 4 both set; a flag of 4 passes WARN but not
-        // INFO, and a flag of 1 passes ERROR but not INFO.
+        // A flag of 0 lets every type through; otherwise the type's own bit must be set in the flag.
         if (mLogEnableFlag == 0 || (mLogEnableFlag & logtype) == logtype)
         {
             return true;
@@ -100,11 +98,7 @@ public class GLogger
         }
     }
 
-    /// <summary>
-    /// Unlike the other overloads this one is an instance method, so it can only be reached through
-    /// a GLogger object.
-    /// </summary>
-    public void Log(LogType logType, object message, UnityEngine.Object context)
+    public static void Log(LogType logType, object message, UnityEngine.Object context)
     {
         if (IsAllowTrace(GLogger.INFO))
         {
@@ -192,9 +186,7 @@ public class GLogger
 
     public static void LogException(Exception exception)
     {
-        // This overload is gated by the ERROR bit, while the one with a context is gated by
-        // EXCEPTION, so the same flag can pass one and drop the other.
-        if (IsAllowTrace(GLogger.ERROR))
+        if (IsAllowTrace(GLogger.EXCEPTION))
         {
             logger.LogException(exception);
             if (mEditorMode)

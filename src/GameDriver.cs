@@ -5,7 +5,6 @@ using UnityEngine;
 using System.IO;
 using System.Text;
 using System;
-using UnityEngine.UI;
 
 public class GameDriver : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Rendering;
 
 /// 将灯光组件的参数转换成Shader变量，方便后续做运行时效果
 
