@@ -20,10 +20,10 @@ public class UIAlert : MonoBehaviour
     {
         GUI.Label(new Rect(200, 150, 400, 30), title);
         GUI.Label(new Rect(200, 190, 400, 60), message);
-        if (GUI.Button(new Rect(200, 260, 190, 40), okText))
-            Close(OK);
-        else if ((flags & CANCEL) != 0 && GUI.Button(new Rect(410, 260, 190, 40), cancelText))
-            Close(CANCEL);
+        bool ok = GUI.Button(new Rect(200, 260, 190, 40), okText);
+        bool cancel = (flags & CANCEL) != 0 && GUI.Button(new Rect(410, 260, 190, 40), cancelText);
+        if (ok) Close(OK);
+        else if (cancel) Close(CANCEL);
     }
 
     private void Close(int flag)
