@@ -12,7 +12,6 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             if (obj is Component component) component.gameObject.components.Remove(component);
-            else if (obj is GameObject gameObject) PlayerLoop.objects.Remove(gameObject);
         }
     }
 
