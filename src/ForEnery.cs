@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class ForEnery : MonoBehaviour {
 
+	Material NewMat;
+
 	void Start () 
 	{
 		Renderer m_kRender =  GetComponent<Renderer>();
@@ -9,10 +11,17 @@ public class ForEnery : MonoBehaviour {
 		return; 
 		// Reading .material gives this renderer its own material instance, so the random phase
 		// does not spread to other objects sharing the material.
-		Material NewMat = m_kRender.material;
+		NewMat = m_kRender.material;
 		// The phase is drawn from 0 to 2π, one full cycle of the flicker.
 		float NewStart = Random.Range(0.0f , Mathf.PI * 2.0f);
 		NewMat.SetFloat("_FlickerStart" , NewStart);
 		m_kRender.material = NewMat;
+	}
+
+	// 复制出的材质不会随物体销毁，要自己销毁
+	void OnDestroy ()
+	{
+		if(NewMat != null)
+		Destroy(NewMat);
 	}
 }

@@ -275,9 +275,9 @@ public class GLogger
 /// </summary>
 public class LoggerIOSImpl : ILogger, ILogHandler
 {
-    private LogType mLogType;
+    private LogType mLogType = LogType.Exception;//默认不过滤任何类型
 
-    private bool mLogEnabled;
+    private bool mLogEnabled = true;
 
     private ILogHandler mLogHandler;
 
@@ -311,8 +311,7 @@ public class LoggerIOSImpl : ILogger, ILogHandler
     public bool IsLogTypeAllowed(LogType logType)
     {
         // Returns true for types ordered at or below mLogType in the LogType enum; mLogType starts
-        // at its default until filterLogType is set. The Log methods below never call this, so it
-        // filters nothing on its own.
+        // at Exception, the last one, so nothing is filtered until filterLogType is set.
         return logType <= mLogType;
     }
 
@@ -347,6 +346,8 @@ public class LoggerIOSImpl : ILogger, ILogHandler
 
     public void Log(LogType logType, string tag, object message, UnityEngine.Object context)
     {
+        if (!mLogEnabled || !IsLogTypeAllowed(logType))
+            return;
         // The line format is "[tag：HH:mm:ss](context)message" followed by CRLF; a null context or
         // message adds nothing, and the time uses local time.
         var log = "[" + tag + "：" + DateTime.Now.ToString("HH:mm:ss") + "]" + (context == null ? string.Empty : "(" + context.ToString() + ")") + (message == null ? string.Empty : message.ToString()) + "\r\n";

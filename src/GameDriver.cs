@@ -346,6 +346,7 @@ public class GameDriver : MonoBehaviour
         {
             GLogger.LogError("初始化启动器报错" + error.Message + "\n" + error.StackTrace);
         }
+        if (!isInitGameSetup) GameUI.Alert("加载游戏核心失败", "错误提示", UIAlert.OK, OnExitGame, "确定", "取消");
 
     }
 
@@ -522,6 +523,8 @@ public class GameDriver : MonoBehaviour
         catch (Exception error)
         {
             GLogger.LogError("单个资源包文件处理出错[" + requestLoader.CurrentUrl + "]" + error.Message);
+            requestLoader.Stop();//没有解压的资源包不能算更新完成
+            OnLoadPackResError();
         }
     }
 

@@ -55,6 +55,12 @@ public class HttpRequestLoader : MonoBehaviour
         LoadNext();
     }
 
+    //停止下载，剩下的地址不再下载，也不再回调
+    public void Stop()
+    {
+        IsLoading = false;
+    }
+
     private void LoadNext()
     {
         CurrentUrl = urls[urlIndex];
@@ -109,6 +115,8 @@ public class HttpRequestLoader : MonoBehaviour
         }
         urlIndex++;
         if (onEachComplete != null) onEachComplete();
+        if (!IsLoading)
+            return;
         if (urlIndex < urls.Count)
         {
             LoadNext();

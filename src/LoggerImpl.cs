@@ -48,14 +48,14 @@ public class LoggerImpl : ILogger
 
     #region ILogger 成员
 
-    LogType mLogType;
+    LogType mLogType = LogType.Exception;//默认不过滤任何类型
     public LogType filterLogType
     {
         get { return mLogType; }
         set { mLogType = value; }
     }
 
-    bool mLogEnabled;
+    bool mLogEnabled = true;
     public bool logEnabled
     {
         get { return mLogEnabled; }
@@ -108,7 +108,7 @@ public class LoggerImpl : ILogger
 
     public void Log(LogType logType, string tag, object message, UnityEngine.Object context)
     {
-        if (null != mFileWriter)
+        if (null != mFileWriter && mLogEnabled && IsLogTypeAllowed(logType))
         {
             // Lines look like "[INFO：14:05:09](ctx)text" followed by CRLF. The separator after the
             // tag is a full-width colon.

@@ -61,6 +61,22 @@ public class LauncherTests
     }
 
     [Fact]
+    public void APackThatDoesNotUnzipStopsTheUpdateUntilRetried()
+    {
+        using var game = new TestGame(Version("1.0.0", "1.0.0"));
+        ServeTwoPacks(game);
+        game.Serve("1.0.0_1.0.1.zip", "not a zip");
+        game.Start();
+        game.RunUntil(() => PlayerLoop.screen.Contains("资源包更新失败"));
+        Assert.False(game.Started);
+        Assert.False(File.Exists(game.CachePath("version.txt")));
+        game.Serve("1.0.0_1.0.1.zip", Pack("a.txt", false));
+        game.Press("重试尝试");
+        game.RunUntil(() => game.Started);
+        Assert.True(File.Exists(game.CachePath("a.txt")));
+    }
+
+    [Fact]
     public void OnMobileDataTheUpdateAsksFirst()
     {
         using (var game = new TestGame(Version("1.0.0", "1.0.0")))

@@ -11,6 +11,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
+            // 组件从物体上移除；材质等其他对象留给垃圾回收
             if (obj is Component component) component.gameObject.components.Remove(component);
         }
     }

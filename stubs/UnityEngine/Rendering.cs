@@ -23,7 +23,7 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
     }
 
-    public class Material
+    public class Material : Object
     {
         readonly Dictionary<string, float> floats;
 
