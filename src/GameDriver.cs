@@ -297,8 +297,7 @@ public class GameDriver : MonoBehaviour
     {
         SetLoading("正在初始化游戏配置", string.Empty, 0f);
         byte[] dllBytes = null;
-        var currentProgramVersion = localProgramVersion;
-        GameConfig.curentProgramVersion = currentProgramVersion;
+        GameConfig.curentProgramVersion = localProgramVersion;
         if (FileTools.IsExistFile(GameConfig.MAINGAME_PATH))
         {
             GLogger.Log("使用本地缓存gamecore");
