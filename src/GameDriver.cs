@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using System.IO;
+using System.Net;
 using System.Text;
 using System;
 
@@ -153,7 +154,7 @@ public class GameDriver : MonoBehaviour
 
         }, null, () =>
         {
-            var errorCode = (int)requestLoader.statusCode == 200 ? string.Empty : "[" + requestLoader.statusCode + "]";
+            var errorCode = requestLoader.statusCode == HttpStatusCode.OK ? string.Empty : "[" + requestLoader.statusCode + "]";
             GameUI.Alert("加载版本文件失败[" + errorCode + "]", "错误提示", UIAlert.OK, TryLoadRemoteVersion, "重新尝试", "取消");
         }, 10000, false);
     }
