@@ -333,10 +333,10 @@ public class GameDriver : MonoBehaviour
             if (dllBytes != null)
             {
                 GLogger.Log("反射获取gamestarter");
-                var ass = Assembly.Load(dllBytes);
-                var gameStart = ass.GetType("GameStarter");
-                gameObject.AddComponent(gameStart);
-                GLogger.Log("添加gamestarter完成="+gameStart);
+                var assembly = Assembly.Load(dllBytes);
+                var gameStarterType = assembly.GetType("GameStarter");
+                gameObject.AddComponent(gameStarterType);
+                GLogger.Log("添加gamestarter完成="+gameStarterType);
                 isInitGameSetup = true;
             }
             else GLogger.LogError("dllBytes is null");
@@ -439,12 +439,12 @@ public class GameDriver : MonoBehaviour
             string line = string.Empty;
             while ((line = reader.ReadLine()) != null)
             {
-                var alleline = line.Split('/');
-                var list = alleline[0].Split('-');
-                if (list.Length == 2)
+                var lineParts = line.Split('/');
+                var versions = lineParts[0].Split('-');
+                if (versions.Length == 2)
                 {
-                    updateInfos[list[0]] = list[1];
-                    zipSizeList[alleline[0]] = float.Parse(alleline[1]);
+                    updateInfos[versions[0]] = versions[1];
+                    zipSizeList[lineParts[0]] = float.Parse(lineParts[1]);
                 }
             }
             string startVersion = cacheResourceVersion != null ? cacheResourceVersion.ToString() : localResourceVersion.ToString();
